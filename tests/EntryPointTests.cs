@@ -91,7 +91,7 @@ namespace Plugin.SailPlayPlugin.Tests
 
             var expected = new[]
             {
-                $"ERROR error 1 {exception}", "ERROR error 2", "INFO information", "WARN warning", "WARN debug", "WARN fatal", ""
+                $"ERROR error 1 {exception}", "ERROR error 2", "INFO information", "WARN warning", "WARN debug", $"ERROR fatal {exception}", ""
             };
             Assert.Equal(string.Join(Environment.NewLine, expected), log.ToString());
         }

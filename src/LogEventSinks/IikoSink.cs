@@ -15,21 +15,21 @@ namespace Plugin.LogEventSinks
         }
 
         /// <summary>
-        /// Maps Serilog levels to the terminal log: Error with or without exception, Information to
-        /// Info, every other level, including Debug and Fatal, to Warn.
+        /// Maps Serilog levels to the terminal log: Error and Fatal to Error with or without exception,
+        /// Information to Info, every other level, including Debug, to Warn.
         /// </summary>
         public void Emit(LogEvent logEvent)
         {
             var logMessage = logEvent.RenderMessage(_formatProvider);
 
-            // The exception is passed only for Error events; for other levels it is dropped.
-            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            // The exception is passed only for Error and Fatal events; for other levels it is dropped.
+            if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
             {
                 PluginContext.Log.Error(logMessage, logEvent.Exception);
                 return;
             }
 
-            if (logEvent.Level == LogEventLevel.Error)
+            if (logEvent.Level >= LogEventLevel.Error)
             {
                 PluginContext.Log.Error(logMessage);
                 return;
