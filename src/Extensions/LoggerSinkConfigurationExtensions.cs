@@ -1,10 +1,7 @@
 using System;
 using Plugin.LogEventSinks;
-using Resto.Front.Api;
 using Serilog;
 using Serilog.Configuration;
-using Serilog.Core;
-using Serilog.Events;
 
 namespace Plugin.Extensions
 {
@@ -15,10 +12,8 @@ namespace Plugin.Extensions
         /// </summary>
         public static LoggerConfiguration IikoSink(this LoggerSinkConfiguration loggerConfiguration, IFormatProvider formatProvider = null)
         {
-            var iikoLogger = new IikoSink(formatProvider);
-
             // Returns the configuration so further sinks can be chained.
-            return loggerConfiguration.Sink(iikoLogger);
+            return loggerConfiguration.Sink(new IikoSink(formatProvider));
         }
     }
 }
